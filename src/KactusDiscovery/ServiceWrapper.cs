@@ -28,7 +28,9 @@ namespace KactusDiscovery {
                 default:
                     throw new ArgumentException("Binding no soportado: " + valueA, "valueA");
             }
-            Channel = new ChannelFactory<T>(binding, new EndpointAddress(esquema + valueB)).CreateChannel();
+            ChannelFactory<T> factory = new ChannelFactory<T>(binding, new EndpointAddress(esquema + valueB));
+            KnownTypesBehavior.Aplicar(factory.Endpoint.Contract);
+            Channel = factory.CreateChannel();
         }
     }
 }
