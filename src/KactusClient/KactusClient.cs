@@ -7,7 +7,7 @@ namespace KactusClient {
     [ComVisible(true)]
     [Guid("51DA1D4B-A611-47A7-BE3E-DCBA6A2E7536")]
     public interface IAppServerFacade {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string binding, string direccion);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         System.DateTime BuscarFechaServidor();
@@ -32,8 +32,8 @@ namespace KactusClient {
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_binding;
+        private string g_direccion;
 
         #region Conexiones
 
@@ -41,7 +41,7 @@ namespace KactusClient {
         /// Intenta inicializar el AppServer y con los datos ingresados en el Login anterior
         /// </summary>
         private void InicializaServer() {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_binding, g_direccion);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1) {
                 throw new COMException(g_Txterror);
             }
@@ -50,12 +50,12 @@ namespace KactusClient {
         /// <summary>
         /// Método que a través de los datos entregados por COM, se conecta al AppServer
         /// </summary>
-        /// <param name="valueA">Parametro A para establecer el Bindings(NET.TCP, HTTP, etc)</param>
-        /// <param name="valueB">Parametro B para establecer la IP</param>
-        public void Set_Appserver(string valueA, string valueB) {
-            g_valueA = valueA;
-            g_valueB = valueB;
-            com = new ServiceWrapper<ServiceReference.IAppServerWcfService>(valueA, valueB).Channel;
+        /// <param name="binding">Parametro para establecer el Bindings(NET.TCP, HTTP, etc)</param>
+        /// <param name="direccion">Parametro para establecer la IP</param>
+        public void Set_Appserver(string binding, string direccion) {
+            g_binding = binding;
+            g_direccion = direccion;
+            com = new ServiceWrapper<ServiceReference.IAppServerWcfService>(binding, direccion).Channel;
         }
         private void OnChannelFaulted(object sender,EventArgs e) {
         }

@@ -10,25 +10,25 @@ namespace KactusDiscovery {
     public class ServiceWrapper<T> {
         public T Channel { get; private set; }
 
-        /// <param name="valueA">Binding: NET.TCP o HTTP</param>
-        /// <param name="valueB">IP del AppServer: host[:puerto][/ruta]</param>
-        public ServiceWrapper(string valueA, string valueB) {
-            Binding binding;
+        /// <param name="binding">Binding: NET.TCP o HTTP</param>
+        /// <param name="direccion">IP del AppServer: host[:puerto][/ruta]</param>
+        public ServiceWrapper(string binding, string direccion) {
+            Binding enlace;
             string esquema;
-            switch (valueA) {
+            switch (binding) {
                 case "NET.TCP":
-                    binding = new NetTcpBinding(SecurityMode.None);
+                    enlace = new NetTcpBinding(SecurityMode.None);
                     esquema = "net.tcp://";
                     break;
                 case "HTTP":
                     // El contrato exige sesión: BasicHttpBinding no sirve, se usa sesión confiable.
-                    binding = new WSHttpBinding(SecurityMode.None, true);
+                    enlace = new WSHttpBinding(SecurityMode.None, true);
                     esquema = "http://";
                     break;
                 default:
-                    throw new ArgumentException("Binding no soportado: " + valueA, "valueA");
+                    throw new ArgumentException("Binding no soportado: " + binding, "binding");
             }
-            ChannelFactory<T> factory = new ChannelFactory<T>(binding, new EndpointAddress(esquema + valueB));
+            ChannelFactory<T> factory = new ChannelFactory<T>(enlace, new EndpointAddress(esquema + direccion));
             KnownTypesBehavior.Aplicar(factory.Endpoint.Contract);
             Channel = factory.CreateChannel();
         }
