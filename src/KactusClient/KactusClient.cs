@@ -60,7 +60,7 @@ namespace KactusClient {
         private void OnChannelFaulted(object sender,EventArgs e) {
         }
         /// <summary>
-        /// Este método implementa la libreradía IDisposable, y como el componente levanta una ventana 
+        /// Este método implementa la librería IDisposable, y como el componente levanta una ventana 
         /// de formulario, para que el explorador de KNAsis automáticamente, cierre el servicio que 
         /// se quedaría inactivo Sin este método de desconección, el componente de la BD quedaría abierto 
         /// después de la utilización del COM.
@@ -81,7 +81,7 @@ namespace KactusClient {
         /// <summary>
         /// Método que realiza la popular del Data en el cliente.
         /// </summary>
-        /// <param name="ProviderName">Nombre de lproveedor</param>
+        /// <param name="ProviderName">Nombre del proveedor</param>
         /// <param name="Delta">Objeto delta</param>
         /// <param name="MaxErrors">Máximo de errores a aceptar </param>
         /// <param name="ErrorCount">Retornar cantidad de errores</param>
@@ -313,8 +313,7 @@ namespace KactusClient {
         public int GenerarRMT(Object pDataIN) {
             try {
                 object[] dataIn = (object[])pDataIN;
-                int ret = com.GenerarRMT(dataIn);
-                return ret;
+                return com.GenerarRMT(dataIn);
             } catch (System.ServiceModel.FaultException ex) {
                 throw new COMException(ex.Message);
             } catch (System.ServiceModel.CommunicationException ex) {
