@@ -27,7 +27,7 @@ namespace KactusClient {
     public class AppServerProxy : IAppServerFacade, Midas.IAppServer, IDisposable {
 
         private ServiceReference.IAppServerWcfService com;
-        private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        private string MensajeInactividad = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
         //Logins
         private object g_data_in;
         private object g_data_out;
@@ -159,7 +159,7 @@ namespace KactusClient {
                 InicializaServer();
                 return com.AS_DataRequest(ProviderName, par);
             } catch (TimeoutException ex) {
-                throw new COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + MensajeInactividad);
             } catch (Exception ex) {
                 throw new COMException(ex.GetType().FullName + ex.Message);
             }
@@ -173,7 +173,7 @@ namespace KactusClient {
                 InicializaServer();
                 return com.AS_GetProviderNames();
             } catch (TimeoutException ex) {
-                throw new COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + MensajeInactividad);
             } catch (Exception ex) {
                 throw new COMException(ex.GetType().FullName + ex.Message);
             }
@@ -187,7 +187,7 @@ namespace KactusClient {
                 InicializaServer();
                 return com.AS_GetParams(ProviderName, ref OwnerData);
             } catch (TimeoutException ex) {
-                throw new COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + MensajeInactividad);
             } catch (Exception ex) {
                 throw new COMException(ex.GetType().FullName + ex.Message);
             }
@@ -202,7 +202,7 @@ namespace KactusClient {
                 InicializaServer();
                 return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             } catch (TimeoutException ex) {
-                throw new COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + MensajeInactividad);
             } catch (Exception ex) {
                 throw new COMException(ex.GetType().FullName + ex.Message);
             }
@@ -217,7 +217,7 @@ namespace KactusClient {
             } catch (System.ServiceModel.CommunicationException ex) {
                 throw new COMException(ex.Message);
             } catch (TimeoutException ex) {
-                throw new COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + MensajeInactividad);
             } catch (Exception ex) {
                 throw new COMException(ex.GetType().FullName + ex.Message);
             }
@@ -259,9 +259,9 @@ namespace KactusClient {
             } catch (System.ServiceModel.FaultException ex) {
                 throw new COMException(ex.Message);
             } catch (System.ServiceModel.CommunicationException ex) {
-                throw new COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + MensajeInactividad);
             } catch (TimeoutException ex) {
-                throw new COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + MensajeInactividad);
             } catch (Exception ex) {
                 throw new COMException(ex.GetType().FullName + ex.Message);
             }
@@ -273,9 +273,9 @@ namespace KactusClient {
             } catch (System.ServiceModel.FaultException ex) {
                 throw new COMException(ex.Message);
             } catch (System.ServiceModel.CommunicationException ex) {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             } catch (TimeoutException ex) {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             } catch (Exception ex) {
                 throw new COMException(ex.GetType().FullName + "  " + ex.Message);
             }
@@ -286,9 +286,9 @@ namespace KactusClient {
             } catch (System.ServiceModel.FaultException ex) {
                 throw new COMException(ex.Message);
             } catch (System.ServiceModel.CommunicationException ex) {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             } catch (TimeoutException ex) {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             } catch (Exception ex) {
                 throw new COMException(ex.GetType().FullName + "  " + ex.Message);
             }
@@ -302,9 +302,9 @@ namespace KactusClient {
             } catch (System.ServiceModel.FaultException ex) {
                 throw new COMException(ex.Message);
             } catch (System.ServiceModel.CommunicationException ex) {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             } catch (TimeoutException ex) {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             } catch (Exception ex) {
                 throw new COMException(ex.GetType().FullName + "  " + ex.Message);
             }
@@ -317,9 +317,9 @@ namespace KactusClient {
             } catch (System.ServiceModel.FaultException ex) {
                 throw new COMException(ex.Message);
             } catch (System.ServiceModel.CommunicationException ex) {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             } catch (TimeoutException ex) {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             } catch (Exception ex) {
                 throw new COMException(ex.GetType().FullName + "  " + ex.Message);
             }
@@ -331,9 +331,9 @@ namespace KactusClient {
             } catch (System.ServiceModel.FaultException ex) {
                 throw new COMException(ex.Message);
             } catch (System.ServiceModel.CommunicationException ex) {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             } catch (TimeoutException ex) {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             } catch (Exception ex) {
                 throw new COMException(ex.GetType().FullName + "  " + ex.Message);
             }
